@@ -51,12 +51,12 @@ namespace PitConfortavel.Tests
         public void ComfortRadiusWidensTheSearchAndFallsBackToTenMetres()
         {
             Vector3 spot = new Vector3(2000f, 0f, 0f);
-            Piece at5 = PlacedPiece(spot, 5f), at50 = PlacedPiece(spot, 50f);
+            Piece at5 = PlacedPiece(spot, 5f), at15 = PlacedPiece(spot, 15f), at50 = PlacedPiece(spot, 50f);
             PlacedPiece(spot, 150f);
             PlacedPiece(spot, 1f, comfort: 0);
 
             Load();
-            Assert.Equal(new[] { at5, at50 }, NearbyComfort(spot));
+            Assert.Equal(new[] { at5, at15, at50 }, NearbyComfort(spot));
 
             Load(GeneralSection + "ComfortRadius = 0");
             Assert.Equal(new[] { at5 }, NearbyComfort(spot));
