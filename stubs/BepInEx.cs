@@ -20,12 +20,10 @@ namespace BepInEx
         {
             this.GUID = GUID;
             this.Name = Name;
-            this.Version = Version;
         }
 
         public string GUID { get; }
         public string Name { get; }
-        public string Version { get; }
     }
 
     public static class Paths
@@ -131,12 +129,12 @@ namespace BepInEx.Logging
     /// </summary>
     public class ManualLogSource
     {
+        private readonly string _sourceName;
+
         public ManualLogSource(string sourceName)
         {
-            SourceName = sourceName;
+            _sourceName = sourceName;
         }
-
-        public string SourceName { get; }
 
         public void LogInfo(object data) => Write("Info", data);
 
@@ -144,7 +142,7 @@ namespace BepInEx.Logging
 
         private void Write(string level, object data)
         {
-            Console.WriteLine($"[{level,-5}:{SourceName}] {data}");
+            Console.WriteLine($"[{level,-5}:{_sourceName}] {data}");
         }
     }
 }
